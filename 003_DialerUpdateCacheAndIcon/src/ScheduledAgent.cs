@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO.IsolatedStorage;
 using System.Windows;
 using Microsoft.Phone.Scheduler;
-using System.Windows.Controls.Primitives;
 using RenleVex;
 using RenleVex.Crawl.Logic;
 using RenleVex.Logic;
@@ -12,6 +11,7 @@ namespace Dialer.UpdateCacheAndIcon
 {
     public partial class ScheduledAgent : Microsoft.Phone.Scheduler.ScheduledTaskAgent
     {
+        private static bool _classInitialized;
 
         /// <summary>
         /// Agents share one static flag, so the unhandled-exception handler is attached once per
@@ -45,10 +45,8 @@ namespace Dialer.UpdateCacheAndIcon
         {
             if (task is PeriodicTask) // the periodic agent will do our work
             {
-                if (InterProcessSync.CheckIfAppRunning())
-                    return;
-
-                DoWork();
+                if (!InterProcessSync.CheckIfAppRunning())
+                    DoWork();
             }
 
             // Runs for every task type, so the agent is relaunched about 60 seconds later to ease
@@ -89,6 +87,8 @@ namespace Dialer.UpdateCacheAndIcon
                 settingsHandle.WaitOne(TimeSpan.FromSeconds(2));
                 SettingsProvider.WriteSharedSettings(settings);
             }
+
+            LiveTileManager.UpdateLiveTile();
         }
     }
 }

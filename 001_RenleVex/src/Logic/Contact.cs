@@ -189,7 +189,7 @@ namespace RenleVex.Logic
                 }
             }
 
-            if (c.DisplayName == null)
+            if (DisplayName == null)
             {
                 DisplayName = string.Empty;
             }

@@ -48,8 +48,8 @@ namespace RenleVex.Crawl.Logic
                     using (var isoFilesMutexHandle = new InterProcessSync.IsoFilesMutexHandle())
                     {
                         isoFilesMutexHandle.WaitOne(TimeSpan.FromSeconds(BackgroundAgentConstants.IsoFilesMutexTimeout));
-                        UpdateCache();
                         DumpPictures();
+                        UpdateCache();
                     }
                 }
 
