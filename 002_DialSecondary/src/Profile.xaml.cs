@@ -1,8 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using RenleVex.ViewModel;
 using RenleVex.Logic;
 using System.Collections.Generic;
@@ -156,6 +154,14 @@ namespace Dial.Secondary
 
 
         }
+        /// <summary>
+        /// Gives each phone and e-mail button its copy menu when it loads.
+        /// </summary>
+        private void DetailButton_Loaded(object sender, RoutedEventArgs e)
+        {
+            SetCopyContextMenu((Button)sender, ((Button)sender).DataContext);
+        }
+
         /// <summary>
         /// Handles the Click event of the EmailButton control.
         /// </summary>
