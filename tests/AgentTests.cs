@@ -1,0 +1,101 @@
+using System;
+using System.IO;
+using System.Threading;
+using Dialer.UpdateCacheAndIcon;
+using Microsoft.Phone.Net.NetworkInformation;
+using Microsoft.Phone.Scheduler;
+using RenleVex;
+using RenleVex.Crawl.Logic;
+using RenleVex.Logic;
+using RenleVex.Serialization;
+using Xunit;
+
+namespace Dialer.Tests
+{
+    public class AgentTests
+    {
+        /// <summary>
+        /// Runs the agent as the phone's scheduler does, and tells whether the run completed.
+        /// </summary>
+        private static bool Run()
+        {
+            var agent = new ScheduledAgent();
+            agent.Invoke(new PeriodicTask("agent"));
+            return agent.IsCompleted;
+        }
+
+        [Fact]
+        public void PeriodicRunCachesContactsAndPicturesAndPutsOperatorOnTile()
+        {
+            Phone.Fresh(Phone.Contact("Ann", new[] { "555 010" }, picture: new byte[] { 1, 2, 3 }),
+                Phone.Contact("Bob", emails: new[] { "bob@example.org" }), Phone.Contact("Carl"));
+            DeviceNetworkInformation.CellularMobileOperator = "Telenor";
+
+            Assert.Contains("Tile: title Telenor", Phone.Output(() => Assert.True(Run())));
+
+            using (var store = Phone.Store())
+            {
+                CachedContact[] cached;
+                using (var stream = store.OpenFile(ContactsCrawlManager.ContactsCacheFileName, FileMode.Open))
+                {
+                    cached = (CachedContact[])SilverlightSerializer.Deserialize(stream);
+                }
+                Assert.Equal(new[] { "Ann", "Bob" }, Array.ConvertAll(cached, c => c.DisplayName));
+                Assert.True(cached[0].HasPicture);
+                using (var picture = store.OpenFile(cached[0].PicturePath, FileMode.Open))
+                {
+                    Assert.Equal(3, picture.Length);
+                }
+                var settings = SettingsProvider.ReadSharedSettings<SharedSettings>(store);
+                Assert.True(settings.LastAgentRun > DateTime.Now.AddMinutes(-1));
+                Assert.Equal(settings.LastAgentRun, settings.LastRefreshTime);
+            }
+        }
+
+        [Fact]
+        public void RunWithinTwoHoursOfTheLastDoesNotCrawl()
+        {
+            Phone.Fresh(Phone.Contact("Ann", new[] { "555 010" }));
+            using (var store = Phone.Store())
+            {
+                SettingsProvider.ReadSharedSettings<SharedSettings>(store);
+            }
+            SettingsProvider.WriteSharedSettings(new SharedSettings { LastAgentRun = DateTime.Now.AddHours(-1) });
+
+            Assert.True(Run());
+
+            using (var store = Phone.Store())
+            {
+                Assert.False(store.FileExists(ContactsCrawlManager.ContactsCacheFileName));
+            }
+        }
+
+        [Fact]
+        public void RunWhileTheAppHoldsItsMutexDoesNotCrawlButCompletes()
+        {
+            Phone.Fresh(Phone.Contact("Ann", new[] { "555 010" }));
+            var held = new ManualResetEvent(false);
+            var release = new ManualResetEvent(false);
+            var app = new Thread(() =>
+            {
+                InterProcessSync.StartAppMutex();
+                held.Set();
+                release.WaitOne();
+                InterProcessSync.StopAppMutex();
+            });
+            app.Start();
+            held.WaitOne();
+
+            var completed = Run();
+            release.Set();
+            app.Join();
+
+            Assert.True(completed);
+
+            using (var store = Phone.Store())
+            {
+                Assert.False(store.FileExists(ContactsCrawlManager.ContactsCacheFileName));
+            }
+        }
+    }
+}
