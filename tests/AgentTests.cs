@@ -7,7 +7,6 @@ using Microsoft.Phone.Scheduler;
 using RenleVex;
 using RenleVex.Crawl.Logic;
 using RenleVex.Logic;
-using RenleVex.Serialization;
 using Xunit;
 
 namespace Dialer.Tests
@@ -33,13 +32,9 @@ namespace Dialer.Tests
 
             Assert.Contains("Tile: title Telenor", Phone.Output(() => Assert.True(Run())));
 
+            var cached = Phone.Cache();
             using (var store = Phone.Store())
             {
-                CachedContact[] cached;
-                using (var stream = store.OpenFile(ContactsCrawlManager.ContactsCacheFileName, FileMode.Open))
-                {
-                    cached = (CachedContact[])SilverlightSerializer.Deserialize(stream);
-                }
                 Assert.Equal(new[] { "Ann", "Bob" }, Array.ConvertAll(cached, c => c.DisplayName));
                 Assert.True(cached[0].HasPicture);
                 using (var picture = store.OpenFile(cached[0].PicturePath, FileMode.Open))

@@ -22,13 +22,7 @@ namespace Dialer.Tests
 
             var crawled = ContactsCrawlManager.BeginCrawl();
 
-            CachedContact[] cached;
-            using (var store = Phone.Store())
-            using (var stream = store.OpenFile(ContactsCrawlManager.ContactsCacheFileName, FileMode.Open))
-            {
-                cached = (CachedContact[])SilverlightSerializer.Deserialize(stream);
-            }
-            var read = Assert.Single(cached);
+            var read = Assert.Single(Phone.Cache());
             Assert.Equal(crawled[0].Id, read.Id);
             Assert.Equal(new[] { "+1 (555) 010:Mobile", "555 011:Mobile" }, read.Phones.Select(p => p.Phone + ":" + p.Kind));
             Assert.Equal(new[] { "ann@example.org" }, read.Emails);

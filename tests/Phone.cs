@@ -3,6 +3,9 @@ using System.IO;
 using System.IO.IsolatedStorage;
 using System.Linq;
 using Microsoft.Phone.UserData;
+using RenleVex.Crawl.Logic;
+using RenleVex.Logic;
+using RenleVex.Serialization;
 using Xunit;
 
 // The phone's stores and the console are shared by every test.
@@ -28,6 +31,18 @@ namespace Dialer.Tests
         public static IsolatedStorageFile Store()
         {
             return IsolatedStorageFile.GetUserStoreForApplication();
+        }
+
+        /// <summary>
+        /// The contacts in Contacts.bin, as the crawl wrote them.
+        /// </summary>
+        public static CachedContact[] Cache()
+        {
+            using (var store = Store())
+            using (var stream = store.OpenFile(ContactsCrawlManager.ContactsCacheFileName, FileMode.Open))
+            {
+                return (CachedContact[])SilverlightSerializer.Deserialize(stream);
+            }
         }
 
         public static Contact Contact(string name, string[] phones = null, string[] emails = null, byte[] picture = null)
