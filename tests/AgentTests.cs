@@ -58,39 +58,55 @@ namespace Dialer.Tests
             SettingsProvider.WriteSharedSettings(new SharedSettings { LastAgentRun = DateTime.Now.AddHours(-1) });
 
             Assert.True(Run());
-
-            using (var store = Phone.Store())
-            {
-                Assert.False(store.FileExists(ContactsCrawlManager.ContactsCacheFileName));
-            }
+            Assert.False(CacheWritten());
         }
 
-        [Fact]
-        public void RunWhileTheAppHoldsItsMutexDoesNotCrawlButCompletes()
+        /// <summary>
+        /// Runs the agent while another thread, as the app would, holds a mutex from take to release.
+        /// </summary>
+        private static bool RunWhileHeld(Action take, Action release)
         {
             Phone.Fresh(Phone.Contact("Ann", new[] { "555 010" }));
             var held = new ManualResetEvent(false);
-            var release = new ManualResetEvent(false);
+            var done = new ManualResetEvent(false);
             var app = new Thread(() =>
             {
-                InterProcessSync.StartAppMutex();
+                take();
                 held.Set();
-                release.WaitOne();
-                InterProcessSync.StopAppMutex();
+                done.WaitOne();
+                release();
             });
             app.Start();
             held.WaitOne();
 
             var completed = Run();
-            release.Set();
+            done.Set();
             app.Join();
+            return completed;
+        }
 
-            Assert.True(completed);
-
+        private static bool CacheWritten()
+        {
             using (var store = Phone.Store())
             {
-                Assert.False(store.FileExists(ContactsCrawlManager.ContactsCacheFileName));
+                return store.FileExists(ContactsCrawlManager.ContactsCacheFileName);
             }
+        }
+
+        [Fact]
+        public void RunWhileTheAppHoldsAMutexLeavesTheCacheAloneButCompletes()
+        {
+            Assert.True(RunWhileHeld(InterProcessSync.StartAppMutex, InterProcessSync.StopAppMutex));
+            Assert.False(CacheWritten());
+
+            var settings = new InterProcessSync.SettingsMutexHandle();
+            Assert.True(RunWhileHeld(() => settings.WaitOne(TimeSpan.Zero), settings.Dispose));
+            Assert.False(CacheWritten());
+
+            // The crawl runs, but its files are left to the holder.
+            var files = new InterProcessSync.IsoFilesMutexHandle();
+            Assert.True(RunWhileHeld(() => files.WaitOne(TimeSpan.Zero), files.Dispose));
+            Assert.False(CacheWritten());
         }
     }
 }

@@ -63,9 +63,10 @@ namespace Dialer.UpdateCacheAndIcon
             SharedSettings settings;
             using (var settingsHandle = new InterProcessSync.SettingsMutexHandle())
             {
-                // The result of the wait is ignored, so the settings are read even if the mutex
-                // was not taken within two seconds.
-                settingsHandle.WaitOne(TimeSpan.FromSeconds(2));
+                // Without the mutex within two seconds, this run leaves the settings and the
+                // cache alone.
+                if (!settingsHandle.WaitOne(TimeSpan.FromSeconds(2)))
+                    return;
                 using (var store = IsolatedStorageFile.GetUserStoreForApplication())
                 {
                     settings = SettingsProvider.ReadSharedSettings<SharedSettings>(store);
@@ -79,13 +80,19 @@ namespace Dialer.UpdateCacheAndIcon
             // recorded right after the call returns.
             ContactsCrawlManager.BeginCrawl(null);
 
-            // The settings read earlier are written back whole, so changes the app makes in
-            // between are overwritten.
-            settings.LastRefreshTime = settings.LastAgentRun = DateTime.Now;
+            // The settings are read again under the mutex, so changes the app made in between
+            // are kept.
             using (var settingsHandle = new InterProcessSync.SettingsMutexHandle())
             {
-                settingsHandle.WaitOne(TimeSpan.FromSeconds(2));
-                SettingsProvider.WriteSharedSettings(settings);
+                if (settingsHandle.WaitOne(TimeSpan.FromSeconds(2)))
+                {
+                    using (var store = IsolatedStorageFile.GetUserStoreForApplication())
+                    {
+                        settings = SettingsProvider.ReadSharedSettings<SharedSettings>(store);
+                    }
+                    settings.LastRefreshTime = settings.LastAgentRun = DateTime.Now;
+                    SettingsProvider.WriteSharedSettings(settings);
+                }
             }
 
             LiveTileManager.UpdateLiveTile();

@@ -19,8 +19,11 @@ namespace RenleVex.Logic
         public static void StartAppMutex()
         {
             _appMutex = new Mutex(false, AppIsRunningMutexName);
-            // Waits at most 1 ms, and the result is not checked.
-            _appMutex.WaitOne(1);
+            // Waits at most 1 ms; a mutex not taken is not kept, as there is nothing to release.
+            if (!_appMutex.WaitOne(1))
+            {
+                _appMutex = null;
+            }
         }
 
         public static void StopAppMutex()
@@ -42,28 +45,38 @@ namespace RenleVex.Logic
                 ret = false;
                 checkMutex.ReleaseMutex();
             }
+            checkMutex.Dispose();
             return ret;
         }
 
         public abstract class DisposableMutexHandle : IDisposable
         {
             private Mutex _mutex;
+            private bool _owned;
             public DisposableMutexHandle(string mutexName)
             {
                 this._mutex = new Mutex(false, mutexName);
             }
 
-            public void WaitOne(TimeSpan time)
+            /// <summary>
+            /// Tells whether the mutex was taken; if not, the caller must leave the shared files alone.
+            /// </summary>
+            public bool WaitOne(TimeSpan time)
             {
-                _mutex.WaitOne(time);
+                return _owned = _mutex.WaitOne(time);
             }
 
             /// <summary>
-            /// ReleaseMutex needs ownership, so WaitOne must come first on the same thread.
+            /// ReleaseMutex needs ownership, so only a mutex that WaitOne took on the same thread
+            /// is released. The handle is closed either way.
             /// </summary>
             public void Dispose()
             {
-                _mutex.ReleaseMutex();
+                if (_owned)
+                {
+                    _mutex.ReleaseMutex();
+                }
+                _mutex.Dispose();
             }
         }
 

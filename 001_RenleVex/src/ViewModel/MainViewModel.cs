@@ -26,7 +26,7 @@ namespace RenleVex.ViewModel
     {
         /// <summary>
         /// Reads the contact cache under the files mutex, as the crawl writes it; with no cache
-        /// file there are no contacts.
+        /// file, or without the mutex, there are no contacts.
         /// </summary>
         public MainViewModel()
         {
@@ -34,10 +34,10 @@ namespace RenleVex.ViewModel
             Recent = new List<ContactViewModel>();
             using (var isoFilesMutexHandle = new InterProcessSync.IsoFilesMutexHandle())
             {
-                isoFilesMutexHandle.WaitOne(TimeSpan.FromSeconds(BackgroundAgentConstants.IsoFilesMutexTimeout));
+                var owned = isoFilesMutexHandle.WaitOne(TimeSpan.FromSeconds(BackgroundAgentConstants.IsoFilesMutexTimeout));
                 using (var store = IsolatedStorageFile.GetUserStoreForApplication())
                 {
-                    if (store.FileExists(ContactsCrawlManager.ContactsCacheFileName))
+                    if (owned && store.FileExists(ContactsCrawlManager.ContactsCacheFileName))
                     {
                         using (var stream = store.OpenFile(ContactsCrawlManager.ContactsCacheFileName, FileMode.Open, FileAccess.Read))
                         {

@@ -47,9 +47,13 @@ namespace RenleVex.Crawl.Logic
                 {
                     using (var isoFilesMutexHandle = new InterProcessSync.IsoFilesMutexHandle())
                     {
-                        isoFilesMutexHandle.WaitOne(TimeSpan.FromSeconds(BackgroundAgentConstants.IsoFilesMutexTimeout));
-                        DumpPictures();
-                        UpdateCache();
+                        // Without the mutex the files are left as they are, and only the returned
+                        // cache is new.
+                        if (isoFilesMutexHandle.WaitOne(TimeSpan.FromSeconds(BackgroundAgentConstants.IsoFilesMutexTimeout)))
+                        {
+                            DumpPictures();
+                            UpdateCache();
+                        }
                     }
                 }
 
