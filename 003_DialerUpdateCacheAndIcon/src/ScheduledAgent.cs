@@ -49,9 +49,11 @@ namespace Dialer.UpdateCacheAndIcon
                     DoWork();
             }
 
-            // Runs for every task type, so the agent is relaunched about 60 seconds later to ease
-            // testing.
+#if DEBUG
+            // In debug builds, for every task type, the agent is relaunched about 60 seconds later
+            // to ease testing.
             ScheduledActionService.LaunchForTest(task.Name, TimeSpan.FromSeconds(60));
+#endif
 
             // Must run on every path that returns normally, or the system treats the run as not
             // completed.
