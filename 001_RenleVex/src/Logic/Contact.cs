@@ -211,7 +211,7 @@ namespace RenleVex.Logic
             {
                 if (stream != null)
                 {
-                    using (var isof = iso.OpenFile("Pictures/" + Id + ".png", FileMode.OpenOrCreate, FileAccess.Write))
+                    using (var isof = iso.OpenFile("Pictures/" + Id + ".png", FileMode.Create, FileAccess.Write))
                     {
                         stream.CopyTo(isof);
                         HasPicture = true;
