@@ -49,19 +49,21 @@ namespace Dial.Secondary
                 return;
 
             _contact = ViewModels.MainStatic.SelectedContact.Contact;
-            // A new collection on each Loaded, so reloading the control does not duplicate items.
+            // A new collection on each Loaded, handed to its own worker, so reloading the control
+            // does not duplicate items.
             _details = new ObservableCollection<DetaisItem>();
             // File and list work runs off the UI thread; only bitmap creation and the ItemsSource
             // assignment are sent back to it.
-            ThreadPool.QueueUserWorkItem(new WaitCallback(InitProfile));
+            ThreadPool.QueueUserWorkItem(new WaitCallback(InitProfile), _details);
         }
 
         /// <summary>
         /// Initializes the profile.
         /// </summary>
-        /// <param name="state">The state.</param>
+        /// <param name="state">The collection that this fill adds to.</param>
         private void InitProfile(object state)
         {
+            var details = (ObservableCollection<DetaisItem>)state;
 
             // The picture item is added first, so it heads the list ahead of phones and e-mails.
             if (_contact.HasPicture)
@@ -84,7 +86,7 @@ namespace Dial.Secondary
                         item.Type = ItemType.Picture;
                         // Added without Data; the bitmap is assigned later on the UI thread,
                         // because BitmapImage needs that thread.
-                        _details.Add(item);
+                        details.Add(item);
                         DispatcherHelper.OnUI(() =>
                         {
                             try
@@ -112,7 +114,7 @@ namespace Dial.Secondary
                     item.Data = phone;
                     item.Type = ItemType.Phone;
 
-                    _details.Add(item);
+                    details.Add(item);
                 }
             }
             if (_contact.Emails != null)
@@ -123,7 +125,7 @@ namespace Dial.Secondary
                     item.Data = email;
                     item.Type = ItemType.Email;
 
-                    _details.Add(item);
+                    details.Add(item);
                 }
             }
 
@@ -131,7 +133,7 @@ namespace Dial.Secondary
             // a collection that is already bound.
             DispatcherHelper.OnUI(() =>
             {
-                lbDetails.ItemsSource = _details;
+                lbDetails.ItemsSource = details;
             });
 
         }
