@@ -117,9 +117,9 @@ namespace RenleVex
             return def;
         }
 
-        public static T ReadSharedSettings<T>(IsolatedStorageFile _store)  where T : SettingBase, new()
+        public static T ReadSharedSettings<T>(IsolatedStorageFile store)  where T : SettingBase, new()
         {
-            return ReadSettingsImpl<T>(_store, SharedSettingsFileName);
+            return ReadSettingsImpl<T>(store, SharedSettingsFileName);
 
         }
 

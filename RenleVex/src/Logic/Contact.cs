@@ -116,12 +116,12 @@ namespace RenleVex.Logic
             }
 
             var companies = c.Companies;
-            var comp = companies.Count;
+            var companiesc = companies.Count;
 
-            if (comp > 0)
+            if (companiesc > 0)
             {
                 builder.Clear();
-                for (var i = 0; i < comp; i++)
+                for (var i = 0; i < companiesc; i++)
                 {
                     var com = companies[i];
                     if (!string.IsNullOrEmpty(com.JobTitle))

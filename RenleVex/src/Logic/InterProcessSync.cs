@@ -10,7 +10,7 @@ namespace RenleVex.Logic
     public static class InterProcessSync
     {
         private const string AppName = "Dialer";
-        private const string IsoSettingsMutextName = AppName + "_{49EFE523-4249-4370-AB91-DC13900CC43A}";
+        private const string IsoSettingsMutexName = AppName + "_{49EFE523-4249-4370-AB91-DC13900CC43A}";
         private const string IsoFilesMutexName = AppName + "_{EA72D6B3-67DB-49AA-B111-95A348E30761}";
         private const string AppIsRunningMutexName = AppName + "_{29530F52-ABC4-4092-AD27-37BF052A80A6}";
 
@@ -82,7 +82,7 @@ namespace RenleVex.Logic
 
         public class SettingsMutexHandle : DisposableMutexHandle
         {
-            public SettingsMutexHandle() : base(IsoSettingsMutextName) { }
+            public SettingsMutexHandle() : base(IsoSettingsMutexName) { }
         }
 
         public class IsoFilesMutexHandle : DisposableMutexHandle
