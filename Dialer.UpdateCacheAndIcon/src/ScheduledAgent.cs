@@ -65,9 +65,9 @@ namespace Dialer.UpdateCacheAndIcon
             SharedSettings settings;
             using (var settingsHandle = new InterProcessSync.SettingsMutexHandle())
             {
-                // Without the mutex within two seconds, this run leaves the settings and the
+                // Without the mutex within MutexTimeout, this run leaves the settings and the
                 // cache alone.
-                if (!settingsHandle.WaitOne(TimeSpan.FromSeconds(2)))
+                if (!settingsHandle.WaitOne(TimeSpan.FromSeconds(BackgroundAgentConstants.MutexTimeout)))
                     return;
                 using (var store = IsolatedStorageFile.GetUserStoreForApplication())
                 {
@@ -86,7 +86,7 @@ namespace Dialer.UpdateCacheAndIcon
             // are kept.
             using (var settingsHandle = new InterProcessSync.SettingsMutexHandle())
             {
-                if (settingsHandle.WaitOne(TimeSpan.FromSeconds(2)))
+                if (settingsHandle.WaitOne(TimeSpan.FromSeconds(BackgroundAgentConstants.MutexTimeout)))
                 {
                     using (var store = IsolatedStorageFile.GetUserStoreForApplication())
                     {

@@ -48,32 +48,32 @@ namespace RenleVex.Logic
             var sb = new StringBuilder();
             if(!string.IsNullOrEmpty(AddressLine1))
             {
-                sb.AppendFormat("{0} ", AddressLine1);
+                sb.AppendFormat(ContactConstants.AppendFormat, AddressLine1);
             }
             if(!string.IsNullOrEmpty(AddressLine2))
             {
-                sb.AppendFormat("{0} ", AddressLine2);
+                sb.AppendFormat(ContactConstants.AppendFormat, AddressLine2);
             }
             if(!string.IsNullOrEmpty(Building))
             {
-                sb.AppendFormat("{0} ", Building);
+                sb.AppendFormat(ContactConstants.AppendFormat, Building);
             }
             if(!string.IsNullOrEmpty(City))
             {
-                sb.AppendFormat("{0} ", City);
+                sb.AppendFormat(ContactConstants.AppendFormat, City);
             }
             // Country comes before state here, not after.
             if(!string.IsNullOrEmpty(CountryRegion))
             {
-                sb.AppendFormat("{0} ", CountryRegion);
+                sb.AppendFormat(ContactConstants.AppendFormat, CountryRegion);
             }
             if(!string.IsNullOrEmpty(StateProvince))
             {
-                sb.AppendFormat("{0} ", StateProvince);
+                sb.AppendFormat(ContactConstants.AppendFormat, StateProvince);
             }
             if(!string.IsNullOrEmpty(PostalCode))
             {
-                sb.AppendFormat("{0} ", PostalCode);
+                sb.AppendFormat(ContactConstants.AppendFormat, PostalCode);
             }
             return sb.ToString();
         }

@@ -211,7 +211,7 @@ namespace RenleVex.Logic
             {
                 if (stream != null)
                 {
-                    using (var isof = iso.OpenFile("Pictures/" + Id + ".png", FileMode.Create, FileAccess.Write))
+                    using (var isof = iso.OpenFile(PicturePath, FileMode.Create, FileAccess.Write))
                     {
                         stream.CopyTo(isof);
                         HasPicture = true;
@@ -223,7 +223,7 @@ namespace RenleVex.Logic
         [DoNotSerialize]
         public string PicturePath
         {
-            // Must match the path written by DumpPicture.
+            // DumpPicture writes the picture to this path.
             get { return string.Format("Pictures/{0}.png", Id); }
         }
 
