@@ -220,16 +220,14 @@ namespace Dial.Secondary
         {
             Button buttonCall = (Button)sender;
 
-            {
-                PhoneCallTask phoneCallTask = new PhoneCallTask();
-                phoneCallTask.PhoneNumber = (buttonCall.DataContext as CachedContactPhone).Phone;
-                phoneCallTask.DisplayName = ViewModels.MainStatic.SelectedContact.Name;
-                ViewModels.MainStatic.AddContactToRecent(ViewModels.MainStatic.SelectedContact);
-                // Logs the same event name as a call started from the main list.
-                FlurryWP7SDK.Api.LogEvent("Call_Main");
+            PhoneCallTask phoneCallTask = new PhoneCallTask();
+            phoneCallTask.PhoneNumber = (buttonCall.DataContext as CachedContactPhone).Phone;
+            phoneCallTask.DisplayName = ViewModels.MainStatic.SelectedContact.Name;
+            ViewModels.MainStatic.AddContactToRecent(ViewModels.MainStatic.SelectedContact);
+            // Logs the same event name as a call started from the main list.
+            FlurryWP7SDK.Api.LogEvent("Call_Main");
 
-                TaskHelper.SafeExec(phoneCallTask.Show);
-            }
+            TaskHelper.SafeExec(phoneCallTask.Show);
         }
         /// <summary>
         /// Handles the Click event of the CopyMenuItem control.
@@ -242,7 +240,7 @@ namespace Dial.Secondary
             string str = null;
             // A phone copies only its number; any other value, such as an e-mail string, copies
             // its ToString text.
-            if ((item.DataContext is CachedContactPhone))
+            if (item.DataContext is CachedContactPhone)
             {
                 str = (item.DataContext as CachedContactPhone).Phone;
             }

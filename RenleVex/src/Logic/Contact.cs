@@ -185,7 +185,7 @@ namespace RenleVex.Logic
             {
                 for (var i = 0; i < sitesc; i++)
                 {
-                    all.AppendFormat(ContactConstants.AppendFormatWithDelimiter, sites[i].ToString());
+                    all.AppendFormat(ContactConstants.AppendFormatWithDelimiter, sites[i]);
                 }
             }
 

@@ -49,12 +49,8 @@ namespace RenleVex.Serialization
         public GetSetGeneric(string name)
         {
             Name = name;
-            MethodInfo getProp = null;
-            MethodInfo setProp = null;
 
-            var proptype = typeof(T);
-
-            var prop = proptype.GetProperty(name);
+            var prop = typeof(T).GetProperty(name);
 
             // The lookup falls back to a public field of that name; if neither exists, the
             // constructor throws.
@@ -73,8 +69,8 @@ namespace RenleVex.Serialization
 
             CollectionType = Info.PropertyType.GetInterface("IEnumerable", true) != null;
 
-            getProp = prop.GetGetMethod();
-            setProp = prop.GetSetMethod();
+            var getProp = prop.GetGetMethod();
+            var setProp = prop.GetSetMethod();
 
             _get = (GetValue) Delegate.CreateDelegate(typeof(GetValue), getProp);
 

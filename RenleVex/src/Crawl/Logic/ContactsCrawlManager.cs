@@ -31,15 +31,11 @@ namespace RenleVex.Crawl.Logic
             {
                 // Pick only those contacts that have at least
                 // one phone number or email
-                CachedContact[] contactCache = null;
-
                 // Rebuild
-                contactCache = e.Results
+                _contactCache = e.Results
                     .Where(r => r.PhoneNumbers.Any() || r.EmailAddresses.Any())
                     .Select(r => new CachedContact(r))
                     .ToArray();
-
-                _contactCache = contactCache;
 
                 // The lock keeps threads in this process apart, and the named mutex keeps the
                 // other process out.
