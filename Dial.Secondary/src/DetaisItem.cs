@@ -7,16 +7,16 @@ namespace Dial.Secondary
     /// </summary>
     public enum ItemType
     {
-        /// <summary>
-        /// Address has no template in DetailsTemplateSelector, and Profile never creates Address
-        /// items.
-        /// </summary>
         Picture,
         /// <summary>
         /// Phone items carry a CachedContactPhone in Data; Email items carry a string.
         /// </summary>
         Phone,
         Email,
+        /// <summary>
+        /// Address has no template in DetailsTemplateSelector, and Profile never creates Address
+        /// items.
+        /// </summary>
         Address
     }
     /// <summary>
