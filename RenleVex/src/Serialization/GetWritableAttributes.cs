@@ -62,16 +62,16 @@ namespace RenleVex.Serialization
             {
                 // The slot index is 0 without checksum, 1 with checksum, and 2 with checksum plus
                 // IgnoreIds.
-                var gettypes = (SilverlightSerializer.IsChecksum ? 1 : 0) + ((SilverlightSerializer.IsChecksum && SilverlightSerializer.IgnoreIds) ? 1 : 0);
+                var slot = (SilverlightSerializer.IsChecksum ? 1 : 0) + ((SilverlightSerializer.IsChecksum && SilverlightSerializer.IgnoreIds) ? 1 : 0);
 
-                GetSet[][][] gettypearray;
-                if (!PropertyAccess.TryGetValue(type, out gettypearray))
+                GetSet[][][] slots;
+                if (!PropertyAccess.TryGetValue(type, out slots))
                 {
-                    gettypearray = new GetSet[3][][];
-                    PropertyAccess[type] = gettypearray;
+                    slots = new GetSet[3][][];
+                    PropertyAccess[type] = slots;
                 }
 
-                var access = gettypearray[gettypes];
+                var access = slots[slot];
 
                 if (access == null)
                 {
@@ -119,7 +119,7 @@ namespace RenleVex.Serialization
 
                     access[1] = props.ToArray();
 
-                    gettypearray[gettypes] = access;
+                    slots[slot] = access;
                 }
 
                 return access;
